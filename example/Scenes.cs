@@ -45,6 +45,7 @@ public static class Scenes
         GateController final = Gate(FinalLevel, 0, -4);
         final.finalGate = true;
         final.active = false;
+        final.particleEffect.SetActive(false);
         Gate("Quit", 4, 4).QuitGameGate = true;
     }
 
@@ -153,7 +154,7 @@ public static class Scenes
         bs.healthRecovery = 2;
         bs.damage = 10;
         bs.speed = 4;
-        bs.healthRenderer = Make("Boss Health", 0, 25, g.transform).AddComponent<SpriteRenderer>();
+        bs.healthRenderer = Make("Boss Health", 0, 22, g.transform).AddComponent<SpriteRenderer>();
         BossController bc = g.AddComponent<BossController>();
         bc.WC = wc;
         bc.minTransform = Make("Boss Min", -5, 16, null).transform;

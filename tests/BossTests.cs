@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +10,8 @@ public class BossTests : Play
         Level("LevelBlue");
         BossGateTrigger trigger = World.bossTriggerGate;
         BossController boss = Find<BossController>();
-        Assert.False(trigger.gameObject.activeSelf || boss.GetComponent<SpriteRenderer>().enabled);
+        BossStats stats = boss.GetComponent<BossStats>();
+        Assert.False(trigger.gameObject.activeSelf || boss.GetComponent<SpriteRenderer>().enabled || stats.healthRenderer.enabled);
         World.enemiesOnMap[0].TakeDamage(1000);
         Step("1");
         Assert.False(trigger.gameObject.activeSelf);
@@ -20,9 +22,10 @@ public class BossTests : Play
         Player.transform.position = new Vector3(0, 12);
         Step("1");
         Assert.True(trigger.gate.activeSelf && boss.active);
-        Assert.True(boss.GetComponent<SpriteRenderer>().enabled && boss.GetComponent<CapsuleCollider2D>().enabled);
+        Assert.True(boss.GetComponent<SpriteRenderer>().enabled && boss.GetComponent<CapsuleCollider2D>().enabled && stats.healthRenderer.enabled);
         Assert.True(boss.GetComponent<AudioSource>().isPlaying);
         boss.StopBoss();
+        Assert.False(boss.GetComponent<AudioSource>().isPlaying);
         Player.transform.position = Vector3.zero;
         Step("1");
         Player.transform.position = new Vector3(0, 12);
@@ -57,7 +60,7 @@ public class BossTests : Play
         Step("25");
         missile = Find<MissileController>();
         float lived = 0;
-        while (missile)
+        for (int i = 0; i < 200 && missile; i++)
         {
             lived = missile.timeAlive;
             Step("1");
@@ -68,6 +71,10 @@ public class BossTests : Play
     [Fact]
     public void TheBossWalksIdlesHealingAndRedrawsItsBarOnAHit()
     {
+        Level("LevelBlue");
+        Vector3 goal = Find<BossController>().desiredPosition;
+        Assert.InRange(goal.x, -5, 5);
+        Assert.InRange(goal.y, 16, 24);
         BossController boss = StartBoss("LevelBlue");
         BossStats stats = boss.GetComponent<BossStats>();
         stats.TakeDamage(50);
@@ -83,6 +90,15 @@ public class BossTests : Play
         Vector3 from = boss.transform.position;
         Step("25");
         Near(from.x, from.y + 1, boss.transform.position);
+
+        Player.transform.position = new Vector3(100, 0);
+        HashSet<BossController.BossState> seen = new HashSet<BossController.BossState>();
+        for (int i = 0; i < 750; i++)
+        {
+            Step("1");
+            seen.Add(boss.bossState);
+        }
+        Assert.Equal(3, seen.Count);
     }
 
     [Fact]
@@ -112,8 +128,14 @@ public class BossTests : Play
     [Fact]
     public void ThePoisonBossDropsCloudsThatPoisonThePlayerFiveTimes()
     {
+        Level("LevelPurple");
+        Step("100");
+        Assert.Null(Find<PoisonousCloud>());
         BossController boss = StartBoss("LevelPurple");
         PoisonousCloud cloud = Find<PoisonousCloud>();
+        Assert.True(boss.GetComponent<Animator>().GetBool("attack"));
+        boss.bossState = BossController.BossState.idling;
+        Step("1");
         Assert.Equal(BossController.BossState.walking, boss.bossState);
         Player.transform.position = cloud.transform.position;
         Step("1");

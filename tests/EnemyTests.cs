@@ -48,13 +48,17 @@ public class EnemyTests : Play
         ec.currentHealth = 40;
         Step("1");
         Assert.Equal(40.02f, ec.currentHealth, 3);
+        Assert.Equal(0.4f, ec.transform.Cast<Transform>().Single().GetComponent<SpriteRenderer>().size.y, 3);
         Assert.Equal(EnemyController.EnemyState.patroling, ec.enemyState);
         float highest = 0;
+        bool idled = false;
         for (int i = 0; i < 1000 && (highest < 2 || ec.transform.position.y > 1); i++)
         {
             Step("1");
             highest = System.Math.Max(highest, ec.transform.position.y);
+            idled |= highest > 1 && ec.enemyState == EnemyController.EnemyState.idling;
         }
+        Assert.True(idled);
         Assert.InRange(highest, 2, 2.1f);
         Assert.True(ec.transform.position.y <= 1);
     }
@@ -66,9 +70,11 @@ public class EnemyTests : Play
         EnemyController ec = World.enemiesOnMap[0];
         SpriteRenderer bar = ec.transform.Cast<Transform>().Single().GetComponent<SpriteRenderer>();
         Player.transform.position = new Vector3(-30, 0);
+        Step("1");
+        Assert.False(bar.enabled);
         ec.TakeDamage(50);
         Assert.Equal(new Vector2(0.2f, 0.5f), bar.size);
-        Step("120");
+        Step("119");
         Assert.Equal(EnemyController.EnemyState.attacking, ec.enemyState);
         Assert.True(bar.enabled);
         Step("10");

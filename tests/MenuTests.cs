@@ -44,17 +44,23 @@ public class MenuTests : Play
     public void TheSliderSetsAndSavesTheVolumeOfMusicAndEverySource()
     {
         Level("LevelBlue");
-        Find<BossController>().StartBoss();
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("MasterVolume"));
+        AudioSource boss = Find<BossController>().GetComponent<AudioSource>();
         Step("1 Volume=0.3");
+        Assert.Equal(1, boss.volume);
+        Find<BossController>().StartBoss();
         Assert.Equal(0.3f, PlayerPrefs.GetFloat("MasterVolume"));
         Assert.Equal(0.3f, Named<AudioSource>("AudioManager").volume);
         AudioSource[] sources = Player.GetComponents<AudioSource>()
-            .Concat(All<EnemyController>().Select(e => e.GetComponent<AudioSource>()))
-            .Append(Find<BossController>().GetComponent<AudioSource>()).ToArray();
+            .Concat(All<EnemyController>().Select(e => e.GetComponent<AudioSource>())).Append(boss).ToArray();
         Assert.All(sources, s => Assert.Equal(0.6f, s.volume, 3));
         Step("1 Volume=0.8");
         Assert.All(sources, s => Assert.Equal(1, s.volume));
+
+        Program.Begin("LevelBlue");
+        PlayerPrefs.SetFloat("MasterVolume", 0);
+        Step("1");
+        Assert.Equal(0, Player.GetComponent<AudioSource>().volume);
     }
 
     [Fact]

@@ -75,6 +75,7 @@ public class PlayerTests : Play
     {
         Level("LevelBlue");
         Step("1 Alpha2");
+        Assert.Equal(Color.yellow, Named<Image>("Rune Border 2").color);
         Spell frost = World.spellLibrary[1];
         Assert.Equal("Frost Nova", Named<TextMeshProUGUI>("Spell Name").text);
         Assert.Equal("25", Named<TextMeshProUGUI>("Cost").text);
@@ -83,9 +84,11 @@ public class PlayerTests : Play
         Step("1 Alpha1");
         Assert.Equal("Frost Nova", Named<TextMeshProUGUI>("Spell Name").text);
         Step("1 R");
+        Assert.Equal(Color.black, Named<Image>("Rune Border 2").color);
         Step("1 Alpha3");
         Assert.Equal("Stone Skin", Named<TextMeshProUGUI>("Spell Name").text);
         Step("1 Alpha3");
+        Assert.Equal(Color.black, Named<Image>("Rune Border 3").color);
         Step("1 Alpha1");
         Assert.Equal("Fireball", Named<TextMeshProUGUI>("Spell Name").text);
         Step("1 Mouse0");
