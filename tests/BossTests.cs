@@ -51,6 +51,10 @@ public class BossTests : Play
         Step("1");
         MissileController missile = Find<MissileController>();
         Assert.Equal(10, missile.speed);
+        Vector3 from = missile.transform.position;
+        Step("5");
+        Assert.Equal(1, Vector2.Distance(from, missile.transform.position), 2);
+        Assert.True(missile.transform.position.y < from.y);
         Player.transform.position = missile.transform.position;
         Step("1");
         Assert.False(missile);
@@ -109,6 +113,9 @@ public class BossTests : Play
         Player.transform.position = boss.transform.position + new Vector3(1.5f, 0);
         Step("1");
         Assert.Equal(90, Player.currentHealth, 0);
+        boss.bossState = BossController.BossState.attacking;
+        Step("1");
+        Assert.Equal(BossController.BossState.walking, boss.bossState);
     }
 
     [Fact]
@@ -141,7 +148,9 @@ public class BossTests : Play
         Step("1");
         Assert.NotNull(Player.GetComponent<PoisonousEffect>());
         Player.transform.position = new Vector3(30, 0);
-        Step("140");
+        Step("30");
+        Assert.Equal(95.1f, Player.currentHealth, 1);
+        Step("110");
         Assert.Equal(77.3f, Player.currentHealth, 1);
         Assert.Null(Player.GetComponent<PoisonousEffect>());
         Step("800");

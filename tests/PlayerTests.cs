@@ -9,23 +9,27 @@ public class PlayerTests : Play
     public void WalkingMovesAtSpeedFacesTheWayAndIdlesAfterASecond()
     {
         Program.Begin("MainMenu");
-        Step("25 W D");
-        SpriteRenderer staff = Named<SpriteRenderer>("Staff");
-        Near(1, 1, Player.transform.position);
-        Assert.False(Player.GetComponent<SpriteRenderer>().flipX || staff.flipX);
-        Assert.Equal(1, staff.sortingOrder);
-        Step("50 S A");
-        Near(-1, -1, Player.transform.position);
-        Assert.True(Player.GetComponent<SpriteRenderer>().flipX && staff.flipX);
-        Assert.Equal(-1, staff.sortingOrder);
-        Assert.Equal(-1, Named<ParticleSystemRenderer>("Staff Glow").sortingOrder);
-
         Animator anim = Player.GetComponent<Animator>();
+        SpriteRenderer staff = Named<SpriteRenderer>("Staff");
+        string[] keys = { "A", "W", "D", "S" };
+        Vector2[] reached = { new Vector2(-1, 0), new Vector2(-1, 1), new Vector2(0, 1), new Vector2(0, 0) };
+        for (int i = 0; i < keys.Length; i++)
+        {
+            Step("60");
+            Assert.True(anim.GetBool("idle"));
+            Step("25 " + keys[i]);
+            Assert.False(anim.GetBool("idle"));
+            Near(reached[i].x, reached[i].y, Player.transform.position);
+            bool left = i < 2;
+            Assert.Equal(left, Player.GetComponent<SpriteRenderer>().flipX);
+            Assert.Equal(left, staff.flipX);
+            Assert.Equal(left ? -1 : 1, staff.sortingOrder);
+            Assert.Equal(left ? -1 : 1, Named<ParticleSystemRenderer>("Staff Glow").sortingOrder);
+        }
         Step("45");
         Assert.False(anim.GetBool("idle"));
         Assert.Equal(0, anim.speed);
-        Step("10");
-        Assert.True(anim.GetBool("idle"));
+        Step("1 W");
         Assert.Equal(1, anim.speed);
     }
 
@@ -37,6 +41,8 @@ public class PlayerTests : Play
         Assert.Equal(30, Named<Transform>("Staff").rotation.eulerAngles.z, 1);
         Step("1 A");
         Assert.Equal(330, Named<Transform>("Staff").rotation.eulerAngles.z, 1);
+        Step("1 D");
+        Assert.Equal(30, Named<Transform>("Staff").rotation.eulerAngles.z, 1);
 
         Step("1 Mouse0");
         Assert.Equal(90.1f, Player.currentMana, 2);
@@ -46,6 +52,8 @@ public class PlayerTests : Play
         Assert.True(cast.isPlaying);
         Assert.Equal("Fireball Sound", cast.clip.name);
         Assert.False(Named<ParticleSystemRenderer>("Staff Glow").enabled);
+        Step("25");
+        Assert.True(Named<ParticleSystemRenderer>("Staff Glow").enabled);
     }
 
     [Fact]
@@ -115,10 +123,12 @@ public class PlayerTests : Play
     public void DeathPausesAndItsPanelLeadsToTheMainMenu()
     {
         Level("LevelBlue");
+        Assert.Equal(0, Named<Image>("YouDiedPanel").color.a);
         Player.currentHealth = 0;
         Step("1");
         Assert.True(World.pauseGame);
         Assert.DoesNotContain("You died", Step("1"));
+        Assert.StartsWith("LevelBlue", Step("click:Button"));
         Assert.Contains("You died", Step("110"));
         Assert.Equal(1, Named<Image>("YouDiedPanel").color.a, 1);
         Assert.StartsWith("MainMenu", Step("click:Button"));
@@ -140,6 +150,7 @@ public class PlayerTests : Play
         Vector3 missileAt = missile.transform.position;
         Vector3 bossAt = boss.transform.position;
         Assert.Equal(before, Step("100 D"));
+        Assert.Single(All<MissileController>());
         Assert.Equal(missileAt, missile.transform.position);
         Assert.Equal(bossAt, boss.transform.position);
 

@@ -47,6 +47,18 @@ public class SpellTests : Play
     }
 
     [Fact]
+    public void ASpellHitsTheBossAndItsAoEHitsItAgain()
+    {
+        BossController boss = StartBoss("LevelBlue");
+        boss.bossState = BossController.BossState.idling;
+        Player.transform.position = boss.transform.position - new Vector3(3, 0);
+        Step("1 Alpha2 3,0");
+        Step("1 Mouse0");
+        Step("20");
+        Assert.Equal(160, boss.GetComponent<BossStats>().currentHealth, 0);
+    }
+
+    [Fact]
     public void AThrowableFliesAtTenUnitsASecondForTenSeconds()
     {
         Level("LevelBlue");
