@@ -11,7 +11,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None, W, A, S, D, Q, R, E, Space, Return, Escape, LeftShift, Alpha1, Alpha2, Alpha3, Mouse0 }
+    public enum KeyCode { W, A, S, D, Q, R, Space, LeftShift, Alpha1, Alpha2, Alpha3, Mouse0 }
 
     public static class Input
     {

@@ -32,7 +32,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
-            foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.enabled && !b.started).ToList())
+            foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.awoken && b.enabled && !b.started).ToList())
             {
                 b.started = true;
                 Call(b, "Start");
