@@ -37,7 +37,7 @@ public class MenuTests : Play
         Step("1 LeftShift Q");
         Step("100 W D");
         Assert.True(Application.quit);
-        Assert.Equal(0, PlayerPrefs.GetInt("LevelBlue_DONE") + PlayerPrefs.GetInt("LevelGreen_DONE") + PlayerPrefs.GetInt("LevelPurple_DONE"));
+        Assert.Equal(0, RunesWon());
     }
 
     [Fact]

@@ -18,6 +18,11 @@ public abstract class Play
     protected static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
     protected static T Named<T>(string name) where T : Component { return Program.Find<T>(name); }
 
+    protected static int RunesWon()
+    {
+        return PlayerPrefs.GetInt("LevelBlue_DONE") + PlayerPrefs.GetInt("LevelGreen_DONE") + PlayerPrefs.GetInt("LevelPurple_DONE");
+    }
+
     protected static void Near(float x, float y, Vector3 actual)
     {
         Assert.Equal(x, actual.x, 2);

@@ -168,8 +168,8 @@ public class PlayerTests : Play
     {
         Program.Begin("MainMenu");
         Step("1 LeftShift Q");
-        Assert.Equal(3, PlayerPrefs.GetInt("LevelBlue_DONE") + PlayerPrefs.GetInt("LevelGreen_DONE") + PlayerPrefs.GetInt("LevelPurple_DONE"));
+        Assert.Equal(3, RunesWon());
         Step("1 LeftShift W");
-        Assert.Equal(0, PlayerPrefs.GetInt("LevelBlue_DONE") + PlayerPrefs.GetInt("LevelGreen_DONE") + PlayerPrefs.GetInt("LevelPurple_DONE"));
+        Assert.Equal(0, RunesWon());
     }
 }
