@@ -30,8 +30,8 @@ public abstract class Play
     }
 
     // A level with only Golems at its spawn positions, after its first frame; the seed fixes the
-    // scripts' other picks.
-    protected static void Level(string scene)
+    // scripts' other picks, and setup changes the scene's data before that frame.
+    protected static void Level(string scene, System.Action setup = null)
     {
         Random.InitState(1);
         Program.Begin(scene);
@@ -39,6 +39,7 @@ public abstract class Play
         {
             sp.enemyToSpawn = sp.enemyToSpawn.Where(e => e.name == "Golem").ToList();
         }
+        setup?.Invoke();
         Step("1");
     }
 

@@ -5,21 +5,20 @@ using Xunit;
 
 public class SpellTests : Play
 {
-    // Puts the player 3 units left of the enemy at (8, 0), aiming at it, with the spell chosen.
-    private static EnemyController Target(string runes)
+    // Puts the player 3 units left of the target, aiming at it, chooses the spell and casts it.
+    private static void CastAt(Component target, string runes)
     {
-        Level("LevelBlue");
-        EnemyController target = World.enemiesOnMap[0];
         Player.transform.position = target.transform.position - new Vector3(3, 0);
         Step("1 3,0 " + runes);
-        return target;
+        Step("1 Mouse0");
     }
 
     [Fact]
     public void AThrowableHitsAnEnemyWithItsParticles()
     {
-        EnemyController target = Target("Alpha1");
-        Step("1 Mouse0");
+        Level("LevelBlue");
+        EnemyController target = World.enemiesOnMap[0];
+        CastAt(target, "Alpha1");
         Assert.NotNull(Named<ParticleSystemRenderer>("Fireball Spawn"));
         Assert.NotNull(Named<ParticleSystemRenderer>("Fireball Trail"));
         Step("20");
@@ -34,14 +33,9 @@ public class SpellTests : Play
     [Fact]
     public void AnAoEThrowableAlsoHitsEveryEnemyWithinTwoUnits()
     {
-        Program.Begin("LevelBlue");
-        World.spawnPositions[1].transform.position = new Vector3(9, 1);
-        World.spawnPositions[1].enemyToSpawn = World.spawnPositions[0].enemyToSpawn = World.spawnPositions[0].enemyToSpawn.Where(e => e.name == "Golem").ToList();
-        Step("1");
+        Level("LevelBlue", () => World.spawnPositions[1].transform.position = new Vector3(9, 1));
         EnemyController[] enemies = World.enemiesOnMap.ToArray();
-        Player.transform.position = new Vector3(5, 0);
-        Step("1 Alpha2 3,0");
-        Step("1 Mouse0");
+        CastAt(enemies[0], "Alpha2");
         Step("20");
         Assert.Equal(new float[] { 60, 80 }, enemies.Select(e => e.currentHealth).OrderBy(h => h));
     }
@@ -51,9 +45,7 @@ public class SpellTests : Play
     {
         BossController boss = StartBoss("LevelBlue");
         boss.bossState = BossController.BossState.idling;
-        Player.transform.position = boss.transform.position - new Vector3(3, 0);
-        Step("1 Alpha2 3,0");
-        Step("1 Mouse0");
+        CastAt(boss, "Alpha2");
         Step("20");
         Assert.Equal(160, boss.GetComponent<BossStats>().currentHealth, 0);
     }
