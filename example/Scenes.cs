@@ -44,7 +44,6 @@ public static class Scenes
         Gate("LevelPurple", 4, 0);
         GateController final = Gate(FinalLevel, 0, -4);
         final.finalGate = true;
-        final.active = false;
         final.particleEffect.SetActive(false);
         Gate("Quit", 4, 4).QuitGameGate = true;
     }

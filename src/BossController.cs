@@ -70,11 +70,11 @@ public class BossController : MonoBehaviour
                 // odds, otherwise the player's current position.
                 if(Vector2.Distance(transform.position, desiredPosition) < 1)
                 {
-                    spriteRenderer.flipX = desiredPosition.x > transform.position.x;
                     if (Random.Range(0, 4) == 0)
                         desiredPosition = new Vector3(Random.Range(minPosition.x, maxPosition.x), Random.Range(minPosition.y, maxPosition.y), 0);
                     else
                         desiredPosition = WC.PC.transform.position;
+                    spriteRenderer.flipX = desiredPosition.x > transform.position.x;
                 }
                 break;
             case BossState.idling:
@@ -86,7 +86,7 @@ public class BossController : MonoBehaviour
                 // Melee bosses never stay in attacking state; their hits come from the range check
                 // below.
                 if (meleeAttack) bossState = BossState.walking;
-                if (attackCooldownTimer < 0)
+                else if (attackCooldownTimer < 0)
                 {
                     AttackPlayer();
                 }

@@ -108,9 +108,9 @@ public class EnemyController : MonoBehaviour
         float distFromPlayer = Vector2.Distance(transform.position, WC.PC.transform.position);
         if (distFromPlayer < thisEnemy.sightRange)
         {
-            // Assigned directly instead of through SetState, so engageTimer is not reset while the
-            // player stays in sight.
-            enemyState = EnemyState.attacking;
+            // Set only when not attacking yet, so engageTimer is not reset while the player stays
+            // in sight.
+            if (enemyState != EnemyState.attacking) SetState(EnemyState.attacking);
         }
         if (healthBarTime < 0)
         {

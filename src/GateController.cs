@@ -24,8 +24,7 @@ public class GateController : MonoBehaviour
         }
         else
         {
-            // active is not cleared here, so an inspector value of true keeps the final gate
-            // usable.
+            active = false;
             particleEffect.SetActive(false);
         }
     }

@@ -203,10 +203,8 @@ public class PlayerController : MonoBehaviour
         if (WC)
         {
             WC.pauseGame = true;
+            WC.YDP.ShowScreen();
         }
-        // This is outside the WC null check, so a player without a world controller cannot reach
-        // death handling.
-        WC.YDP.ShowScreen();
     }
 
     private void CastSpell(Vector3 direction)

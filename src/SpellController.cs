@@ -25,6 +25,7 @@ public class SpellController : MonoBehaviour
 
         if (caster != null)
         {
+            castedByPlayer = caster.GetComponent<PlayerController>();
             // The position terms cancel out, so the spell's rotation is simply the angle of dir.
             Vector3 pos = new Vector3(transform.position.x + dir.x - transform.position.x, transform.position.y + dir.y - transform.position.y, 0);
             float angle = Mathf.Atan2(pos.y, pos.x) * Mathf.Rad2Deg;
@@ -100,9 +101,9 @@ public class SpellController : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Friendliness is decided by whether the caster has a PlayerController, so a player spell
-        // only damages objects tagged Enemy.
-        if(caster.GetComponent<PlayerController>())
+        // Friendliness is decided by whether the caster had a PlayerController when casting, so a
+        // player spell only damages objects tagged Enemy.
+        if(castedByPlayer)
         {
             if(collision.CompareTag("Enemy"))
             {

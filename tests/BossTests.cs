@@ -116,6 +116,12 @@ public class BossTests : Play
         boss.bossState = BossController.BossState.attacking;
         Step("1");
         Assert.Equal(BossController.BossState.walking, boss.bossState);
+        Player.transform.position = new Vector3(30, 0);
+        Step("30");
+        float health = Player.currentHealth;
+        boss.bossState = BossController.BossState.attacking;
+        Step("1");
+        Assert.True(Player.currentHealth >= health);
     }
 
     [Fact]
