@@ -29,7 +29,7 @@ public class MissileController : MonoBehaviour
                                     0f);//vector de postat la playeru 
         float angle = Mathf.Atan2(myPos.y, myPos.x);
         // Radians to degrees; the extra 180 below assumes the sprite faces left.
-        float angleInDegrees = (180 / Mathf.PI) * angle;//convertire in grade
+        float angleInDegrees = Mathf.Rad2Deg * angle;//convertire in grade
 
         if (missileSR)
             missileSR.transform.rotation = Quaternion.Euler(0f, 0f, angleInDegrees + 180);
@@ -57,7 +57,7 @@ public class MissileController : MonoBehaviour
                                     target.position.y - transform.position.y,
                                     0f);//vector de postat la playeru 
                 float angle = Mathf.Atan2(myPos.y, myPos.x);
-                float angleInDegrees = (180 / Mathf.PI) * angle;//convertire in grade
+                float angleInDegrees = Mathf.Rad2Deg * angle;//convertire in grade
 
                 if (missileSR)
                     missileSR.transform.rotation = Quaternion.Euler(0f, 0f, angleInDegrees + 180);

@@ -60,8 +60,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Rad2Deg = 180f / PI;
+        public const float Rad2Deg = 180f / (float)Math.PI;
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
     }
 
