@@ -51,7 +51,7 @@ public class SpellController : MonoBehaviour
         // always plays.
         if (spell.destroyParticle)
         {
-            GameObject particle = Instantiate(spell.destroyParticle, transform.position, Quaternion.identity);
+            Instantiate(spell.destroyParticle, transform.position, Quaternion.identity);
         }
     }
 
@@ -59,11 +59,11 @@ public class SpellController : MonoBehaviour
     {
         if(spell.spellParticle)
         {
-            GameObject particle = Instantiate(spell.spellParticle, transform);
+            Instantiate(spell.spellParticle, transform);
         }
         if (spell.spawnParticle)
         {
-            GameObject particle = Instantiate(spell.spawnParticle, transform.position, Quaternion.identity);
+            Instantiate(spell.spawnParticle, transform.position, Quaternion.identity);
         }
 
         switch (spell.type)
